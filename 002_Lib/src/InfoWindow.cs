@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members and adds no behaviour to its object.
+/// </summary>
+public class InfoWindow : MonoBehaviour
+{
+
+}

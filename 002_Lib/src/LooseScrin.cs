@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// Start and Update are empty, so this component does nothing.
+/// </summary>
+public class LooseScrin : MonoBehaviour
+{
+
+	void Start ()
+	{
+
+	}
+	
+	void Update ()
+	{
+	
+	}
+}

@@ -1,0 +1,42 @@
+using UnityEngine;
+
+/// <summary>
+/// Debug buttons that bump the level, add gold and move the player to named village points.
+/// </summary>
+public class TestUI : MonoBehaviour
+{
+    public void GetMaxLevel()
+    {
+        StaticData.PlayerLevel += 1;
+    }
+
+    public void GetGold()
+    {
+        StaticData.AddGold(10000);
+    }
+
+
+    public void GoToNorth()
+    {
+        Transform fn = GameObject.Find("Player").transform;
+        // Relies on objects named exactly "Player" and "Willages/..." in the scene; Find returns
+        // null otherwise.
+        fn.position = GameObject.Find("Willages/North").transform.position;
+    }
+
+    public void GoToEast()
+    {
+        Transform fn = GameObject.Find("Player").transform;
+        fn.position = GameObject.Find("Willages/East").transform.position;
+    }
+
+    public void GoToSouth()
+    {
+        Transform fn = GameObject.Find("Player").transform;
+        fn.position = GameObject.Find("Willages/South").transform.position;
+    }
+
+    public void Win()
+    {
+    }
+}
