@@ -20,6 +20,11 @@ public class AllayManager : MonoBehaviour
     {
         
     }
+    public void Init()
+    {
+        allys = GameObject.FindGameObjectsWithTag("ally");
+    }
+
     /// <summary>
     /// After 1.3 seconds every object in allys is moved back to StartPos.
     /// </summary>

@@ -22,6 +22,7 @@ public class HealthIndicator : SimpleIndicator
 			gameObject.SetActive (true);
 		}
 		fill_trans = sr_fill.transform;
+		tmp_vect = fill_trans.localScale;
 		base_x_scale = fill_trans.localScale.x;
 		x_scale = base_x_scale;
 		inited = true;

@@ -12,7 +12,7 @@ public class MainConroller : MonoBehaviour
     public TaskController task_controller;
     public PopupInfo popup;
     public UnityEngine.UI.Text gold;
-    public AllyController ally_controller;
+    public AllayManager ally_controller;
     public UnityStandardAssets.CrossPlatformInput.MobileControlRig MCR;
     public WinScreen win_screen, win_free;
     public GameObject lose_screen;

@@ -201,7 +201,7 @@ public class MenuController : MonoBehaviour
 
     public void create_obj()
     {
-        GameObject example = MyPath.tw;
+        MyPath example = MyPath.get_tw();
     }
 
     public void show_level_start()

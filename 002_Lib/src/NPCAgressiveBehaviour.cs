@@ -23,7 +23,7 @@ public class NPCAgressiveBehaviour : NPCBehaviour
 		}
 	}
 
-	public void Init ()
+	public override void Init ()
 	{
 		base.Init ();
 		StartCoroutine (cr_Check ());

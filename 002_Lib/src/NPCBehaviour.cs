@@ -106,7 +106,7 @@ public class NPCBehaviour : Food
         Init();
     }
 
-    public void Init()
+    public virtual void Init()
     {
         trans.rotation = Quaternion.identity;
 

@@ -25,7 +25,7 @@ public class NPCDance : MonoBehaviour {
 
 		if (target == null)
 			return;
-		if (myTransform == null)
+		if (MyTransform == null)
 			return;
 		// Rotation in look target. Wery easy
 		target_rotation = Quaternion.LookRotation(target.position-myTransform.position);

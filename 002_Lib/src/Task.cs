@@ -78,12 +78,11 @@ public class Task
     }
 
     /// <summary>
-    /// Makes a new list but shares the pair objects, so decrementing a copy's value also changes
-    /// the template's pair.
+    /// Copies each pair too, so decrementing a copy's value leaves the template's pair alone.
     /// </summary>
     public Task Copy()
     {
-        List<TaskKeyValuePair> newTasks = new List<TaskKeyValuePair>(task_keys_values);
+        List<TaskKeyValuePair> newTasks = task_keys_values.Select(x => new TaskKeyValuePair(x)).ToList();
         return new Task
         {
             task_keys_values = newTasks,

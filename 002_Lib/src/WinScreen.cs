@@ -76,7 +76,7 @@ public class WinScreen : MonoBehaviour
         // The exact total is set after the loop because truncation and frame steps never reach
         // 100%.
         money.text = reward.ToString();
-        MainConroller.Instance.gold.text = reward.ToString();
+        MainConroller.Instance.gold.text = StaticData.GoldCurrent.ToString();
         yield return null;
         Pause();
     }

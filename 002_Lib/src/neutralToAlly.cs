@@ -44,6 +44,21 @@ public class neutralToAlly : MonoBehaviour
 
     private void OnTriggerEnter(Collider coll)
     {
+        if (coll.CompareTag("neutral"))
+        {
+            ally = coll.gameObject;
+            btnGetAlly.SetActive(true);
+        }
+        if (coll.CompareTag("ally"))
+        {
+            allyLover = coll.gameObject;
+            btnGetAlly.SetActive(true);
+        }
+        if (coll.CompareTag("misGiver"))
+        {
+            misObj = coll.gameObject;
+            btnGetAlly.SetActive(true);
+        }
     }
     private void OnTriggerExit(Collider coll)
     {

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public interface IInterractable
+{
+    InterractableType interractale_type { get; }
+
+    MonoBehaviour GetMB();
+}

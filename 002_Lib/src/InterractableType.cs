@@ -1,0 +1,5 @@
+public enum InterractableType
+{
+    Animal,
+    Eatable
+}

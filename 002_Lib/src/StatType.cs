@@ -1,0 +1,6 @@
+public enum StatType
+{
+    health,
+    energy,
+    hunger
+}
