@@ -97,6 +97,8 @@ public static class Scenes
         npc.indicator.sr_fill.transform.localScale = new Vector3(2, 0.3f, 1);
         npc.hit_snd = "hit";
         npc.attack_snd = "attack";
+        npc.coward = true;
+        npc.damage = 0;
         npc.mobility = 0.5f;
         npc.rotation_speed = 2;
         npc.walk_speed = 2;
@@ -188,6 +190,7 @@ public static class Scenes
         {
             var shark = (NPCAgressiveBehaviour)Creature<NPCAgressiveBehaviour>(name, group, "Shark", active);
             shark.agressive = true;
+            shark.coward = false;
             shark.damage = 10;
             shark.max_hp = 50;
             shark.reward = 60;
@@ -215,7 +218,7 @@ public static class Scenes
         var baby = Obj("Baby", soal.levels[5].transform, true, 0, 50, -20).AddComponent<FollwingAnimals>();
         baby.anim = baby.gameObject.AddComponent<Animator>();
         baby.gameObject.AddComponent<SphereCollider>().isTrigger = true;
-        var mother = Obj("Mother", soal.levels[5].transform, true, 0, 50, -150);
+        var mother = Obj("Mother", soal.levels[5].transform, true, 0, 50, -60);
         mother.tag = "Mother";
         mother.AddComponent<SphereCollider>().radius = 3;
 

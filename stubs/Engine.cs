@@ -102,6 +102,7 @@ namespace UnityEngine
             foreach (GameObject g in all.ToArray()) if (g.transform.parent == null) Kill(g);
             Time.timeScale = 1;
             next_scene = null;
+            doomed.Clear();
         }
 
         static void LoadNow()
