@@ -218,7 +218,7 @@ public static class Scenes
         var baby = Obj("Baby", soal.levels[5].transform, true, 0, 50, -20).AddComponent<FollwingAnimals>();
         baby.anim = baby.gameObject.AddComponent<Animator>();
         baby.gameObject.AddComponent<SphereCollider>().isTrigger = true;
-        var mother = Obj("Mother", soal.levels[5].transform, true, 0, 50, -60);
+        var mother = Obj("Mother", null, true, 0, 50, -60);
         mother.tag = "Mother";
         mother.AddComponent<SphereCollider>().radius = 3;
 
