@@ -88,6 +88,7 @@ public class GameTests
         Assert.Contains(Object.FindObjectsOfType<TextMesh>(), t => t.text == "-5");
         Act("send Fish1 TakeDamage 100");
         Assert.True(fish.Dead);
+        Assert.Equal(0, fish.indicator.value);
         Assert.Equal("40", Text("Gold"));
         Assert.Contains(Object.FindObjectsOfType<TextMesh>(), t => t.text == "+40");
         Assert.Equal(InterractableType.Eatable, fish.interractale_type);

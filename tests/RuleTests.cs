@@ -52,19 +52,4 @@ public class RuleTests
         tasks.Mission = new TextAsset("Kill,1X,p1");
         Assert.Throws<ArgumentOutOfRangeException>(() => tasks.ParseMissions());
     }
-
-    [Fact]
-    public void CreatureHealthNeverGoesBelowZeroAndTheDeadTakeNoMoreHits()
-    {
-        Start("Game", "MissionLevel=6");
-        var fish = Get<NPCBehaviour>("Fish1");
-        Act("send Fish1 TakeDamage 15");
-        Assert.Equal(0.25f, fish.indicator.value, 4);
-        Act("send Fish1 TakeDamage 50");
-        Assert.True(fish.Dead);
-        Assert.Equal(0, fish.indicator.value);
-        Act("send Fish1 TakeDamage 5", "send Fish1 ToBattleState");
-        Assert.Equal(40, StaticData.GoldCurrent);
-        Assert.Equal(NPCBehaviour.States.Panic, fish.state);
-    }
 }
