@@ -52,7 +52,7 @@ namespace UnityEngine
             copy.active_self = source.activeSelf;
             map[source] = copy;
             foreach (Component c in source.components)
-                map[c] = c is Transform ? copy.transform.GetType() == c.GetType() ? copy.transform : copy.AddComponent(c.GetType()) : copy.AddComponent(c.GetType());
+                map[c] = c is Transform && copy.transform.GetType() == c.GetType() ? copy.transform : copy.AddComponent(c.GetType());
             foreach (Transform child in source.transform.children)
                 Clone(child.gameObject, map).transform.SetParent(copy.transform, false);
             return copy;

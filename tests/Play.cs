@@ -26,7 +26,7 @@ static class Play
         PlayerPrefs.SetInt("TutorialCompleted", 1);
         foreach (string pair in saved.Split(' ', StringSplitOptions.RemoveEmptyEntries))
             PlayerPrefs.SetInt(pair.Split('=')[0], int.Parse(pair.Split('=')[1]));
-        typeof(StaticData).GetField("loaded", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+        ForgetSave();
         typeof(MIBEVO_Show).GetField("IncentivizedComplited", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         UnityEngine.Random.InitState(7);
         Log = new StringWriter();
@@ -34,6 +34,12 @@ static class Play
         Engine.Load(scene);
         Engine.Frame();
         Engine.Frame();
+    }
+
+    /// <summary>As at a new start of the program: StaticData.Init reads the saves again.</summary>
+    public static void ForgetSave()
+    {
+        typeof(StaticData).GetField("loaded", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
     }
 
     public static void Act(params string[] actions)

@@ -33,7 +33,7 @@ public class RuleTests
         Assert.True(Shown("Tutorial"));
         foreach (string line in File.ReadAllLines(Environment.GetEnvironmentVariable("PLAYERPREFS")))
             PlayerPrefs.SetInt(line.Split('=')[0], int.Parse(line.Split('=')[1]));
-        typeof(StaticData).GetField("loaded", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
+        ForgetSave();
         StaticData.Init();
         Assert.Equal((70, 4, 6, true, 3), (StaticData.GoldCurrent, StaticData.PlayerLevel, StaticData.MissionLevel, StaticData.TutorialCompleted, StaticData.StatLevels[StatType.energy]));
     }
