@@ -7,6 +7,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using UnityStandardAssets.CrossPlatformInput;
 
 public static class Host
 {
@@ -29,6 +30,7 @@ public static class Host
     {
         Register();
         Engine.Load(args.Length > 0 ? args[0] : "Menu");
+        Engine.Frame();
         string line;
         while ((line = Console.ReadLine()) != null)
             Act(line);
@@ -37,7 +39,7 @@ public static class Host
 
     static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-    /// <summary>One action: wait S, tap X Y, key NAME, press LABEL, send OBJECT METHOD [ARG], move OBJECT X Y Z, screen.</summary>
+    /// <summary>One action: wait S, tap X Y, key NAME, press LABEL, send OBJECT METHOD [ARG], move OBJECT X Y Z, stick X Y, screen.</summary>
     public static void Act(string line)
     {
         string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -48,6 +50,10 @@ public static class Host
             case "wait": Engine.Run(F(w[1])); return;
             case "tap": Engine.Tap(F(w[1]), F(w[2])); break;
             case "key": Engine.Press((KeyCode)Enum.Parse(typeof(KeyCode), w[1])); break;
+            case "stick":
+                CrossPlatformInputManager.SetAxis("Horizontal", F(w[1]));
+                CrossPlatformInputManager.SetAxis("Vertical", F(w[2]));
+                break;
             case "press":
                 string label = line.Trim().Substring(6);
                 Button button = UnityEngine.Object.FindObjectsOfType<Button>()

@@ -72,6 +72,7 @@ public static class Scenes
         GridLayoutGroup grid = menu.Levels.gameObject.AddComponent<GridLayoutGroup>();
         grid.cellSize = new Vector2(1240, 600);
         grid.spacing = new Vector2(20, 20);
+        menu.Levels.anchoredPosition = new Vector2(grid.cellSize.x - Screen.width / 2, 0);
         menu.Forw = Btn("Forward", menu.LevelsContainer.transform, () => menu.Swipe(1));
         menu.Prew = Btn("Back", menu.LevelsContainer.transform, () => menu.Swipe(-1));
         menu.Loading = UI("Loading", null, false).gameObject;
@@ -112,6 +113,7 @@ public static class Scenes
         npc.max_hp = 20;
         npc.reward = 40;
         npc.eatable_corpse = true;
+        npc.values = new[] { new StatValuePair { type = StatType.health, value = 20 }, new StatValuePair { type = StatType.hunger, value = 10 } };
         return npc;
     }
 
@@ -161,6 +163,9 @@ public static class Scenes
         main.player.base_speed = 4;
         main.player.water_level = 100;
         main.player.playerNoseTip = Obj("NoseTip", main.player, true, 0, 0, 2).transform;
+        main.player.sercher = main.player.playerNoseTip.gameObject.AddComponent<InterractableSercher>();
+        main.player.playerNoseTip.gameObject.AddComponent<SphereCollider>().isTrigger = true;
+        main.player.damage = 10;
         main.player.camera = Obj("Camera", main.player, true, 0, 3, -10).AddComponent<Camera>();
         main.player.gameObject.AddComponent<CapsuleCollider>().radius = 1;
         main.player.gameObject.AddComponent<Rigidbody>();
@@ -213,9 +218,15 @@ public static class Scenes
         soal.levels = new GameObject[StaticData.MaxLevel + 1];
         soal.levels[4] = Obj("Mission4", soal, false);
         for (int i = 1; i <= 2; i++)
-            Creature<NPCBehaviour>("Hunter" + i, soal.levels[4].transform, "Hunter", true, i * 10, 50, -100).isQuest = true;
-        soal.levels[5] = Obj("Mission5", soal, false);
-        var baby = Obj("Baby", soal.levels[5].transform, true, 0, 50, -20).AddComponent<FollwingAnimals>();
+        {
+            NPCBehaviour hunter = Creature<NPCBehaviour>("Hunter" + i, soal.levels[4].transform, "Hunter", true, i * 10, 50, -100);
+            hunter.isQuest = true;
+            hunter.coward = false;
+            hunter.damage = 5;
+            hunter.gameObject.AddComponent<NPCAutoBattleRange>().agrro_range_sqr = 400;
+        }
+        soal.levels[5] = Obj("Mission5", soal, false, 0, 50, -60);
+        var baby = Obj("Baby", soal.levels[5].transform, true, 0, 0, 40).AddComponent<FollwingAnimals>();
         baby.anim = baby.gameObject.AddComponent<Animator>();
         baby.gameObject.AddComponent<SphereCollider>().isTrigger = true;
         var mother = Obj("Mother", null, true, 0, 50, -60);
@@ -238,6 +249,7 @@ public static class Scenes
         tasks.MP = Add<MissionaPoints>("MissionPoints");
         for (int i = 1; i <= StaticData.MaxLevel; i++)
             Obj(i.ToString(), tasks.MP, true, i * 40, 40, 100);
+        tasks.MP.transform.Find("5").position = mother.transform.position;
         tasks.MPKVP = tasks.gameObject.AddComponent<MissionParseKeyValuePairs>();
         tasks.lvlFiled = UI("LevelField", canvas).gameObject.AddComponent<InputField>();
         tasks.FollowNPC = baby.gameObject;
@@ -245,6 +257,12 @@ public static class Scenes
         tasks.ParseMissions();
         tasks.SetReward();
         main.task_controller = tasks;
+        for (int i = 1; i < tasks.tasks.Count; i++)
+            if (tasks.tasks[i].action_req == TaskAction.Reach)
+            {
+                soal.levels[i] = Obj("Mission" + i, soal, false);
+                soal.levels[i].transform.position = tasks.tasks[i].point.position;
+            }
 
         main.gold = Label("Gold", canvas);
         main.lvlText = Label("Level", canvas);
@@ -291,6 +309,8 @@ public static class Scenes
         var slider = UI("HeigthSlider", canvas).gameObject.AddComponent<HeigthSlider>();
         slider.slider = slider.gameObject.AddComponent<Slider>();
         slider.slider.value = 0.5f;
+        main.player.height_slider = slider;
+        Btn("Attack", canvas, main.player.Attack);
         var map = UI("Map", canvas, false).gameObject.AddComponent<MapBox>();
         map.water = main.water;
         map.map_camera = Obj("MapCamera", null, false);
@@ -299,7 +319,8 @@ public static class Scenes
         Add<TestUI>("TestUI");
 
         var givers = Add<QuestGiversControll>("QuestGivers");
-        var giver = Obj("QuestGiver", givers, false, -40, 50, 0);
+        soal.levels[0] = Obj("Mission0", soal, false);
+        var giver = Obj("QuestGiver", soal.levels[0], true, -40, 50, 0);
         giver.tag = "misGiver";
         giver.AddComponent<SphereCollider>();
         givers.quest_givers = new[] { giver };

@@ -139,6 +139,7 @@ namespace UnityEngine
                 mb.StopAllCoroutines();
                 mb.CancelInvoke();
                 if (mb.on_enabled) { mb.on_enabled = false; mb.Send("OnDisable"); }
+                if (mb.awoken) mb.Send("OnDestroy");
             }
             o.destroyed = true;
             if (o is Component c && !c.go.destroyed && !(c is Transform)) c.go.components.Remove(c);

@@ -218,16 +218,29 @@ namespace UnityEngine
             return methods[(type, name)] = m;
         }
 
-        /// <summary>Sends an engine message; an exception is logged, as the engine does.</summary>
+        /// <summary>
+        /// Sends an engine message; an exception is logged, as the engine does, and so is an argument
+        /// that can't be given: text not convertible to the parameter's type, or none for a value type.
+        /// </summary>
         internal object Send(string name, params object[] args)
         {
             MethodInfo m = Method(GetType(), name);
             if (m == null) return null;
             ParameterInfo[] ps = m.GetParameters();
-            if (ps.Length == 1 && args.Length == 1 && args[0] is string s && ps[0].ParameterType != typeof(string))
-                args = new[] { Convert.ChangeType(s, ps[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) };
-            try { return m.Invoke(this, ps.Length == 0 ? null : args.Length == 0 ? new object[] { ps[0].DefaultValue } : args); }
+            try
+            {
+                if (ps.Length == 1 && args.Length == 1 && args[0] is string s && ps[0].ParameterType != typeof(string))
+                    args = new[] { Convert.ChangeType(s, ps[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) };
+                if (ps.Length == 1 && args.Length == 0)
+                    args = new[] { ps[0].HasDefaultValue || ps[0].ParameterType.IsValueType ? ps[0].DefaultValue : null };
+                return m.Invoke(this, ps.Length == 0 ? null : args);
+            }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return null; }
+            catch (Exception e) when (e is ArgumentException || e is FormatException || e is InvalidCastException || e is OverflowException)
+            {
+                Debug.LogError("Failed to call function " + name + " of class " + GetType().Name + ": " + e.Message);
+                return null;
+            }
         }
 
         public Coroutine StartCoroutine(string method) { return Start((IEnumerator)Method(GetType(), method).Invoke(this, null), method); }

@@ -1,6 +1,8 @@
 // Stand-ins for outside code the game calls: the ad services, the rate prompt and the
-// on-screen stick. They only log what would be shown, or show and hide their own object.
+// on-screen stick. They only log what would be shown, show and hide their own object, or answer
+// where the host holds the stick.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace TelvaVo.VS_Advertising
@@ -40,5 +42,13 @@ namespace UnityStandardAssets.CrossPlatformInput
     public class MobileControlRig : MonoBehaviour
     {
         public void ShowStick(bool show) { gameObject.SetActive(show); }
+    }
+
+    /// <summary>The stick's axes, "Horizontal" and "Vertical", each -1..1, held where the host set them.</summary>
+    public static class CrossPlatformInputManager
+    {
+        static Dictionary<string, float> axes = new Dictionary<string, float>();
+        public static void SetAxis(string name, float value) { axes[name] = value; }
+        public static float GetAxis(string name) { return axes.TryGetValue(name, out float v) ? v : 0; }
     }
 }

@@ -23,6 +23,7 @@ public class GameTests
         Start("Game");
         Assert.False(Shown("Tutorial"));
         Assert.Equal(1, Time.timeScale);
+        Assert.Equal("1", Text("Level"));
     }
 
     [Fact]
@@ -46,6 +47,36 @@ public class GameTests
     }
 
     [Fact]
+    public void PlayerSwimsWithStickAndSliderThenBitesToDeathAndEatsTheCorpse()
+    {
+        Start("Game");
+        var fish = Get<NPCBehaviour>("Fish1");
+        Vector3 at = fish.transform.position;
+        Act("move Player " + at.x + " " + at.y + " " + (at.z - 8), "stick 0 1", "wait 1", "stick 0 0");
+        Assert.InRange(PlayerController.Instance.position.z, at.z - 4, at.z - 3.8f);
+        Act("press Attack");
+        Assert.Equal(0.5f, fish.indicator.value);
+        Act("press Attack");
+        Assert.True(fish.Dead);
+        Assert.Equal(("1/3", "40"), (Text("Progress"), Text("Gold")));
+        Act("send Shark1 AE_Action 0", "press Attack");
+        Assert.Equal("Health +20 \n Food +10", Text("PopupText"));
+        Assert.Equal(1, Health);
+        Act("send Shark1 AE_Action 0", "press Attack");
+        Assert.Equal(0.9f, Health, 4);
+
+        Act("stick 1 0", "wait 1", "stick 0 0");
+        Assert.Equal(91.5f, PlayerController.Instance.transform.eulerAngles.y, 2);
+        Act("move Player 0 98 0", "send HeigthSlider set_value 1", "wait 1");
+        Assert.Equal(100, PlayerController.Instance.position.y);
+        Act("send HeigthSlider set_value -1", "wait 1", "send HeigthSlider OnPointerUp", "wait 1");
+        Assert.Equal(96, PlayerController.Instance.position.y, 0);
+        Vector3 paused = PlayerController.Instance.position;
+        Act("press Pause", "stick 0 1", "wait 1");
+        Assert.Equal(paused, PlayerController.Instance.position);
+    }
+
+    [Fact]
     public void SharkHuntsThePlayerCalmsDownAndHitFishFlees()
     {
         Start("Game", "MissionLevel=6");
@@ -61,6 +92,14 @@ public class GameTests
 
         Act("send Fish1 TakeDamage 5");
         Assert.Equal(NPCBehaviour.States.Panic, Get<NPCBehaviour>("Fish1").state);
+
+        Start("Game", "MissionLevel=4");
+        var hunter = Get<NPCBehaviour>("Hunter1");
+        Act("move Player 10 50 -90", "wait 3");
+        Assert.Equal(NPCBehaviour.States.Agressive, hunter.state);
+        Assert.Contains("Attak Hunter1", Log.ToString());
+        Act("move Player 10 50 -70", "wait 1.5");
+        Assert.Equal(NPCBehaviour.States.Idle, hunter.state);
     }
 
     [Fact]
@@ -94,7 +133,7 @@ public class GameTests
         Assert.Equal(InterractableType.Eatable, fish.interractale_type);
         Act("send Fish1 TakeDamage 5", "send Shark2 TakeDamage 100");
         Assert.Equal(2, StaticData.PlayerLevel);
-        Assert.Equal("Level UP!", Text("PopupText"));
+        Assert.Equal(("Level UP!", "2"), (Text("PopupText"), Text("Level")));
         Assert.Equal(100, StaticData.GoldCurrent);
 
         Vector3 corpse = fish.transform.position;
@@ -121,6 +160,8 @@ public class GameTests
         Act("press Earn");
         Assert.Equal("100", Text("BoxGold"));
         Assert.Equal(100, StaticData.GoldCurrent);
+        Act("send MainConroller Restart", "wait 0.1", "press Upgrades", "press Earn");
+        Assert.Equal(150, StaticData.GoldCurrent);
     }
 
     [Fact]

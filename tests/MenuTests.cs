@@ -22,7 +22,8 @@ public class MenuTests
     {
         Start("Menu", "MissionLevel=2 HigestLevel=3");
         Assert.Equal(15, GameObject.Find("LevelsContainer/Scroll/Levels/Block_1").transform.childCount);
-        Assert.Equal(1, GameObject.Find("LevelsContainer/Scroll/Levels/Block_2").transform.childCount);
+        Assert.Equal(15, GameObject.Find("LevelsContainer/Scroll/Levels/Block_2").transform.childCount);
+        Assert.Equal(10, GameObject.Find("LevelsContainer/Scroll/Levels/Block_3").transform.childCount);
         var menu = Object.FindObjectOfType<MenuController>();
         Assert.Equal(new[] { true, true, true, false }, Enumerable.Range(1, 4).Select(i => Level(i).btn.interactable));
         Assert.Equal(new[] { menu.lvl_completed, menu.lvl_opened, menu.lvl_completed, null },
@@ -34,13 +35,15 @@ public class MenuTests
     {
         Start("Menu");
         var menu = Object.FindObjectOfType<MenuController>();
-        Assert.True(menu.Forw.interactable && !menu.Prew.interactable);
-        Act("press Forward");
-        Assert.Equal(-600, menu.Levels.anchoredPosition.x);
-        Assert.True(!menu.Forw.interactable && menu.Prew.interactable);
         Act("press Back");
-        Assert.Equal(0, menu.Levels.anchoredPosition.x);
-        Assert.True(menu.Forw.interactable && menu.Prew.interactable);
+        Assert.Contains("button Back is locked", Log.ToString());
+        Assert.Equal((600f, true, false), (menu.Levels.anchoredPosition.x, menu.Forw.interactable, menu.Prew.interactable));
+        Act("press Forward");
+        Assert.Equal((0f, true, true), (menu.Levels.anchoredPosition.x, menu.Forw.interactable, menu.Prew.interactable));
+        Act("press Forward");
+        Assert.Equal((-600f, false, true), (menu.Levels.anchoredPosition.x, menu.Forw.interactable, menu.Prew.interactable));
+        Act("press Back", "press Back");
+        Assert.Equal((600f, true, false), (menu.Levels.anchoredPosition.x, menu.Forw.interactable, menu.Prew.interactable));
     }
 
     [Fact]
@@ -76,7 +79,7 @@ public class MenuTests
         Assert.Null(Get<AudioSource>("Music"));
         Assert.Equal(0, AudioListener.volume);
         Act("tap 1150 600");
-        Assert.Equal(1, PlayerPrefs.GetInt("sounds"));
+        Assert.Equal((1, 1f), (PlayerPrefs.GetInt("sounds"), AudioListener.volume));
 
         Start("Menu", "sounds=2");
         Act("wait 0.1");

@@ -72,10 +72,12 @@ public class MissionTests
     public void BringMissionCompletesWhenTheBabyReachesItsMother()
     {
         Start("Game", "MissionLevel=5");
-        Act("move Player 0 50 -80", "wait 5");
+        Act("wait 6", "move Player 0 50 -3", "wait 0.1");
+        Assert.Equal((0f, 0f), (Get<FollwingAnimals>("Baby").move_speed, Get<FollwingAnimals>("Baby").rotation_speed));
+        Act("move Player 0 50 -80", "wait 10");
         Assert.False(Shown("WinScreen"));
         Assert.True(GameObject.Find("Baby").transform.position.z < -30);
-        Act("wait 10");
+        Act("wait 8");
         Assert.True(Shown("WinScreen"));
     }
 
@@ -103,11 +105,11 @@ public class MissionTests
     [Fact]
     public void WinAtTheLastLevelHidesNextAndKeepsTheHighestLevel()
     {
-        Start("Game", "MissionLevel=16 HigestLevel=16");
+        Start("Game", "MissionLevel=40 HigestLevel=40");
         Tasks.CompleteMission();
         Assert.True(Shown("WinScreen"));
         Assert.False(Shown("Canvas/WinScreen/Next"));
-        Assert.Equal(16, StaticData.HigestLevel);
+        Assert.Equal(40, StaticData.HigestLevel);
         Assert.DoesNotContain("rate: prompt shown", Log.ToString());
     }
 
@@ -128,14 +130,21 @@ public class MissionTests
     public void FreeMissionPaysAndGoesBackToSurvival()
     {
         Start("Game", "MissionLevel=0");
-        Tasks.freeMission = true;
-        Tasks.current_task = new Task("[free] Kill 1Fish", TaskAction.Kill, null, new Task.TaskKeyValuePair("Fish", 1)) { reward = 70 };
-        Act("send Fish1 TakeDamage 100");
+        Act("move Player -40 50 3", "wait 0.1", "press GetAlly");
+        Assert.False(Shown("QuestGiver") || Shown("GetAlly"));
+        Assert.Equal("[8] Eat 3Fish p8", Text("Task"));
+        Act("send Fish1 Eated", "send Fish2 Eated");
+        Act("send " + Tasks.Current_task.point.name + " Eated");
         Assert.True(Shown("WinFree"));
         Assert.False(Shown("WinScreen"));
-        Assert.Equal(40 + 70, PlayerPrefs.GetInt("GoldCurrent"));
+        Assert.Equal(650, PlayerPrefs.GetInt("GoldCurrent"));
         Assert.Equal("[0] Survive!", Text("Task"));
         Assert.True(Shown("QuestGiver"));
+        Act("wait 0.1");
+        Assert.True(Shown("GetAlly"));
+
+        Start("Game", "MissionLevel=1");
+        Assert.False(Shown("QuestGiver"));
     }
 
     [Fact]
@@ -152,8 +161,9 @@ public class MissionTests
 
         tasks.SetCenterInReachMissions();
         tasks.SetPointTarget();
-        Assert.Null(tasks.tasks[2].point);
+        Assert.Same(tasks.SOAL.levels[2].transform, tasks.tasks[2].point);
         Assert.Same(tasks.SOAL.levels[5].transform, tasks.tasks[5].point);
+        Assert.Equal(GameObject.Find("Mother").transform.position, tasks.tasks[5].point.position);
         tasks.ParseDescriptions();
         Assert.Equal("Kill,3Fish,p1", tasks.tasks[0].description);
 

@@ -27,7 +27,8 @@ static class Play
         foreach (string pair in saved.Split(' ', StringSplitOptions.RemoveEmptyEntries))
             PlayerPrefs.SetInt(pair.Split('=')[0], int.Parse(pair.Split('=')[1]));
         ForgetSave();
-        typeof(MIBEVO_Show).GetField("IncentivizedComplited", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.SetAxis("Horizontal", 0);
+        UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.SetAxis("Vertical", 0);
         UnityEngine.Random.InitState(7);
         Log = new StringWriter();
         Console.SetOut(Log);

@@ -122,12 +122,12 @@ public class MyPath : MonoBehaviour
     {
 
         GameObject[] gos = UnityEngine.Object.FindObjectsOfType(typeof(GameObject)) as GameObject[];
+        AudioListener.volume = 1;
         foreach (GameObject go in gos)
         {
             if (go.GetComponent<AudioSource>())
             {
                 go.GetComponent<AudioSource>().volume = 1;
-                AudioListener.volume = 1;
                 go.GetComponent<AudioSource>().Play();
             }
         }

@@ -56,7 +56,8 @@ public class FollwingAnimals : MonoBehaviour
         move_speed = MainConroller.Instance.player.base_speed * MainConroller.Instance.player.speed_multipler;
     }
     /// <summary>
-    /// Once a second, halts the animal inside range and restores player speed when it falls behind.
+    /// Once a second, halts the animal inside range and restores player speed and turning when it
+    /// falls behind.
     /// This is skipped once it is heading to the mother, so its approach speed is left alone.
     /// </summary>
     IEnumerator cr_CheckRange()
@@ -71,6 +72,7 @@ public class FollwingAnimals : MonoBehaviour
                 if (distance > Sqr_Range)
                 {
                     move_speed = MainConroller.Instance.player.base_speed * MainConroller.Instance.player.speed_multipler;
+                    rotation_speed = 2;
                 }
                 else
                 {

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityStandardAssets.CrossPlatformInput;
 using TelvaVo.VS_Advertising;
@@ -19,8 +20,15 @@ public class MainConroller : MonoBehaviour
     public TutorialController Tutor;
     public Transform water;
     public UnityEngine.UI.Text lvlText;
+    /// <summary>
+    /// A quest giver's mission: a random story task that needs no mission group (Kill, Eat or Reach).
+    /// </summary>
     public void GetFreeQuest()
     {
+        task_controller.freeMission = true;
+        int[] free = Enumerable.Range(1, task_controller.tasks.Count - 1).Where(i => task_controller.tasks[i].action_req == TaskAction.Kill
+            || task_controller.tasks[i].action_req == TaskAction.Eat || task_controller.tasks[i].action_req == TaskAction.Reach).ToArray();
+        task_controller.SetTask(free[Random.Range(0, free.Length)]);
     }
 
     /// <summary>
@@ -96,8 +104,7 @@ public class MainConroller : MonoBehaviour
         { 
         Tutor.Show();
         }
-        // Reads the stored level, with 0 when unset.
-        LVLUP(PlayerPrefs.GetInt("PlayerLevel"));
+        LVLUP(StaticData.PlayerLevel);
     }
 
     public void LVLUP(int lvl)
@@ -117,6 +124,7 @@ public class MainConroller : MonoBehaviour
             if (StaticData.MissionLevel == 0)
             { GMHZ_Show.Instance.ShowNow(); }
             popup.Show("Level UP!");
+            LVLUP(StaticData.PlayerLevel);
         }
         gold.text = StaticData.GoldCurrent.ToString();
         InGamePopup reward_popup = pull.Pop("Popup").GetComponent<InGamePopup>();

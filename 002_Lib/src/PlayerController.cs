@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityStandardAssets.CrossPlatformInput;
 
 public class PlayerController : MonoBehaviour
 {
@@ -11,9 +12,13 @@ public class PlayerController : MonoBehaviour
     public Transform playerNoseTip;
     public Camera camera;
     public Indicator health_indicator;
+    public HeigthSlider height_slider;
+    public InterractableSercher sercher;
+    public int damage;
 
     Dictionary<StatType, int> max_values = new Dictionary<StatType, int>();
     int health;
+    IInterractable in_reach;
 
     public Vector3 position { get { return transform.position; } }
 
@@ -24,6 +29,44 @@ public class PlayerController : MonoBehaviour
             StatIncreased(type);
         health = max_values[StatType.health];
         health_indicator.Value = 1;
+        sercher.Init(obj => in_reach = obj, obj => { if (in_reach == obj) in_reach = null; });
+    }
+
+    /// <summary>
+    /// The stick's x turns the player, its y swims it along its heading; the height slider moves it
+    /// up or down, never above the water.
+    /// </summary>
+    void Update()
+    {
+        float step = base_speed * speed_multipler * Time.deltaTime;
+        transform.eulerAngles += new Vector3(0, CrossPlatformInputManager.GetAxis("Horizontal") * 90 * Time.deltaTime, 0);
+        transform.Translate(0, 0, CrossPlatformInputManager.GetAxis("Vertical") * step);
+        Vector3 pos = transform.position;
+        pos.y = Mathf.Min(pos.y + height_slider.value * step, water_level);
+        transform.position = pos;
+    }
+
+    /// <summary>
+    /// Bites what is in reach: an animal is hurt, an edible corpse or food is eaten once and heals.
+    /// </summary>
+    public void Attack()
+    {
+        if (in_reach == null || !in_reach.GetMB().gameObject.activeInHierarchy)
+            return;
+        if (in_reach.interractale_type == InterractableType.Animal)
+        {
+            ((NPCBehaviour)in_reach.GetMB()).TakeDamage(damage);
+            return;
+        }
+        Food food = (Food)in_reach.GetMB();
+        if (!food.enable_to_eat)
+            return;
+        food.enable_to_eat = false;
+        food.Eated();
+        foreach (StatValuePair pair in food.values)
+            if (pair.type == StatType.health)
+                health = Mathf.Min(health + pair.value, max_values[StatType.health]);
+        health_indicator.Value = (float)health / max_values[StatType.health];
     }
 
     /// <summary>

@@ -8,7 +8,7 @@ using UnityEngine;
 public static class StaticData
 {
     // The number of missions in Missions.txt.
-    public const int MaxLevel = 16;
+    public const int MaxLevel = 40;
 
     public static int GoldCurrent;
     public static int MissionLevel = 1;

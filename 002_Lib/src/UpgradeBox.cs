@@ -42,9 +42,13 @@ public class UpgradeBox : MonoBehaviour
 
     private void Start()
     {
-        // The subscription is never removed, so each watched rewarded ad adds 50 gold through this
-        // box.
+        // Each watched rewarded ad adds 50 gold through this box while it exists.
         MIBEVO_Show.IncentivizedComplited += GiveReward;
+    }
+
+    private void OnDestroy()
+    {
+        MIBEVO_Show.IncentivizedComplited -= GiveReward;
     }
 
     void GiveReward()

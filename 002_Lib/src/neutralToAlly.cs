@@ -85,7 +85,17 @@ public class neutralToAlly : MonoBehaviour
             btnGetAlly.SetActive(false);
         }
     }
+    /// <summary>
+    /// Takes a free mission from the quest giver in reach, who leaves until it is done.
+    /// </summary>
     public void GetOverHere()
     {
+        if (misObj != null)
+        {
+            misObj.SetActive(false);
+            misObj = null;
+            btnGetAlly.SetActive(false);
+            MainConroller.Instance.GetFreeQuest();
+        }
     }
 }
