@@ -105,7 +105,7 @@ namespace UnityEngine
 
     /// <summary>Each call is logged as "android: class.method(args)" and does nothing else; the
     /// activity answers getPackageName with Application.identifier.</summary>
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         protected string class_name;
         object value;
@@ -118,6 +118,7 @@ namespace UnityEngine
         }
 
         public void CallStatic(string method, params object[] args) { Log(class_name, method, args); }
+        public void Dispose() { }
 
         public T Call<T>(string method, params object[] args)
         {

@@ -75,7 +75,7 @@ namespace UnityEngine
             Input.Clear();
             foreach (Object o in doomed.ToArray()) Kill(o);
             doomed.Clear();
-            if (next_scene != null) LoadNow();
+            if (next_scene != null && (next_load == null || next_load.allowSceneActivation)) LoadNow();
         }
 
         public static void Run(float seconds)
@@ -101,6 +101,7 @@ namespace UnityEngine
         {
             foreach (GameObject g in all.ToArray()) if (g.transform.parent == null) Kill(g);
             Time.timeScale = 1;
+            now = fixed_time = 0;
             next_scene = null;
             doomed.Clear();
         }
@@ -178,6 +179,7 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float fixedDeltaTime { get { return 0.02f; } }
         public static float time { get { return (float)Engine.now; } }
+        public static float unscaledDeltaTime { get { return 1f / 60; } }
     }
 
     public enum KeyCode { None, Backspace, Return, Escape, Space }
@@ -249,6 +251,7 @@ namespace UnityEngine
     {
         public bool isDone { get; internal set; }
         public bool allowSceneActivation = true;
+        public float progress { get { return isDone ? 1 : 0.9f; } }
     }
 
     public static class GUI

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
@@ -34,7 +36,10 @@ public class GameTests
         Assert.NotNull(GameObject.Find("Canvas/Tutorial/WhaleMenu"));
         Act("tap 10 10");
         Assert.StartsWith("Here you can see your statistics", Text("TutorMessage"));
-        Act("press WhaleMenu", "tap 10 10", "tap 10 10");
+        Engine.Tap(10, 10);
+        Act("press WhaleMenu");
+        Assert.StartsWith("Here you can see your statistics", Text("TutorMessage"));
+        Act("tap 10 10", "tap 10 10");
         Assert.StartsWith("Here you can also upgrade", Text("TutorMessage"));
         Assert.NotNull(GameObject.Find("Canvas/WhaleMenu"));
         Act("press Upgrades");
@@ -190,6 +195,11 @@ public class GameTests
         Act("move Player 0 50 200");
         Assert.Contains(blips, b => b.color.Equals(Color.red));
         Assert.Contains(blips, b => b.color.Equals(Color.green));
+
+        typeof(Radar).GetField("questNPCes", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Get<Radar>("Radar"), new List<NPCBehaviour>());
+        Object.Destroy(BotController.Instance.GetSpawnedObjects()[0].gameObject);
+        Act("wait 0.1");
+        Assert.Contains(blips, b => b.color.Equals(Color.red));
     }
 
     [Fact]

@@ -53,7 +53,7 @@ public class MenuTests
         Act("press 2");
         Assert.Contains("button 2 is locked", Log.ToString());
         Assert.NotNull(Object.FindObjectOfType<MenuController>());
-        Act("press 1", "wait 0.1");
+        Act("press 1", "wait 3.1");
         Assert.Equal(1, Calls("HDET"));
         Assert.Equal("[1] Kill 3Fish p1", Text("Task"));
     }
@@ -62,7 +62,7 @@ public class MenuTests
     public void SurviveStartsMissionZeroWithoutArrow()
     {
         Start("Menu", "MissionLevel=3");
-        Act("press Survive", "wait 0.1");
+        Act("press Survive", "wait 3.1");
         Assert.Equal(0, StaticData.MissionLevel);
         Assert.Equal("[0] Survive!", Text("Task"));
         Assert.False(Shown("Arrow"));
@@ -76,14 +76,14 @@ public class MenuTests
         Assert.False(PlayerPrefs.HasKey("sounds"));
         Act("send MMPATH showET", "tap 1150 600");
         Assert.Equal(2, PlayerPrefs.GetInt("sounds"));
-        Assert.Null(Get<AudioSource>("Music"));
+        Assert.False(Get<AudioSource>("Music").isPlaying);
         Assert.Equal(0, AudioListener.volume);
         Act("tap 1150 600");
-        Assert.Equal((1, 1f), (PlayerPrefs.GetInt("sounds"), AudioListener.volume));
+        Assert.Equal((1, 1f, true), (PlayerPrefs.GetInt("sounds"), AudioListener.volume, Get<AudioSource>("Music").isPlaying));
 
         Start("Menu", "sounds=2");
         Act("wait 0.1");
-        Assert.Null(Get<AudioSource>("Music"));
+        Assert.False(Get<AudioSource>("Music").isPlaying);
     }
 
     [Fact]

@@ -165,7 +165,7 @@ public class MissionTests
         Assert.Same(tasks.SOAL.levels[5].transform, tasks.tasks[5].point);
         Assert.Equal(GameObject.Find("Mother").transform.position, tasks.tasks[5].point.position);
         tasks.ParseDescriptions();
-        Assert.Equal("Kill,3Fish,p1", tasks.tasks[0].description);
+        Assert.Equal(("[0] Survive!", "Kill,3Fish,p1", "Kill,11Shark,p40"), (tasks.tasks[0].description, tasks.tasks[1].description, tasks.tasks[40].description));
 
         tasks.TelepotFromMissionTarget();
         Vector3 point = GameObject.Find("MissionPoints/1").transform.position;

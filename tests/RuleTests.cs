@@ -39,7 +39,7 @@ public class RuleTests
     }
 
     [Fact]
-    public void MissionLinesNeedAKnownActionAndAKeyOfTwoLetters()
+    public void MissionLinesNeedAKnownActionAndKeepTheirKey()
     {
         Start("Game");
         var tasks = UnityEngine.Object.FindObjectOfType<TaskController>();
@@ -49,7 +49,8 @@ public class RuleTests
         Assert.Equal("Shrimp", tasks.tasks[2].task_keys_values[0].task_key);
         tasks.Mission = new TextAsset("Fly,1Fish,p1");
         Assert.Throws<ArgumentException>(() => tasks.ParseMissions());
-        tasks.Mission = new TextAsset("Kill,1X,p1");
-        Assert.Throws<ArgumentOutOfRangeException>(() => tasks.ParseMissions());
+        tasks.Mission = new TextAsset("Kill,x1,p16");
+        tasks.ParseMissions();
+        Assert.Equal("x", tasks.tasks[1].task_keys_values[0].task_key);
     }
 }

@@ -58,6 +58,8 @@ public class WidgetTests
         Start("Game");
         Act("wait 1");
         Assert.InRange(GameObject.Find("Dancer").transform.position.x, 1, 10);
+        Act("move DanceTarget 0 50 0", "wait 1");
+        Assert.InRange(GameObject.Find("Dancer").transform.position.z, -29, -27);
         Assert.Equal(20, GameObject.Find("Kelp").transform.localPosition.y);
 
         Act("move Player -30 50 27", "wait 0.1");

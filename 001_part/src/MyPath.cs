@@ -109,10 +109,6 @@ public class MyPath : MonoBehaviour
                 // Setting the listener volume to 0 mutes all audio, including sources that are not
                 // found by this search.
                 AudioListener.volume = 0;
-                // The AudioSource on an object named "Music" is destroyed, so open_sound cannot
-                // play it again later.
-                if (go.name.Equals("Music"))
-                    UnityEngine.Object.Destroy(go.GetComponent<AudioSource>());
             }
 
         }
@@ -481,7 +477,7 @@ public class MyPath : MonoBehaviour
         tex_exit = localFile.texture;
     }
 
-    void load_img(string name, int width, int height, Texture2D tex)
+    void load_img(string name, int width, int height, ref Texture2D tex)
     {
         string path = Application.streamingAssetsPath + "/" + name;
         FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read);

@@ -99,7 +99,7 @@ public class FollwingAnimals : MonoBehaviour
 
     /// <summary>
     /// Touching the mother retargets the animal to her and starts the arrival check. Touching the
-    /// player stops both moving and turning.
+    /// player stops both moving and turning, until it heads for the mother.
     /// </summary>
     void OnTriggerEnter(Collider coll)
     {
@@ -111,7 +111,7 @@ public class FollwingAnimals : MonoBehaviour
             StopCoroutine(cr_CheckRange());
             StartCoroutine(cr_Check());
         }
-        if (coll.gameObject.CompareTag("Player"))
+        if (!TofindMother && coll.gameObject.CompareTag("Player"))
         {
             move_speed = 0;
             rotation_speed = 0;

@@ -89,6 +89,7 @@ public class MainConroller : MonoBehaviour
             {
                 win_free.Show(task_controller.Current_task.reward, true);
                 StaticData.AddGold(task_controller.Current_task.reward);
+                gold.text = StaticData.GoldCurrent.ToString();
                 StaticData.Save();
                 GMHZ_Show.Instance.ShowNow();
                 task_controller.SetTask(0);
@@ -207,7 +208,7 @@ public class MainConroller : MonoBehaviour
     }
     public void show_pause()
     {
-        AndroidJavaObject jo = new AndroidJavaObject("com.unity3d.player.z");
+        using AndroidJavaObject jo = new AndroidJavaObject("com.unity3d.player.z");
         jo.CallStatic("sp");
     }
     public void show_fail()

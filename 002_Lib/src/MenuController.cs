@@ -153,16 +153,17 @@ public class MenuController : MonoBehaviour
     IEnumerator cr_LoadLevel()
     {
         AsyncOperation ao = SceneManager.LoadSceneAsync("Game");
-        // Shows a fixed 3-second bar before waiting for the load to finish.
+        ao.allowSceneActivation = false;
+        // Shows a fixed 3-second bar before waiting for the load to be ready to activate.
         float time = 3, timeCounter = 0;
         while (timeCounter < time)
         {
-            timeCounter += Time.fixedDeltaTime;
+            timeCounter += Time.unscaledDeltaTime;
             ProgressBar.value = timeCounter / time;
             yield return null;
         }
         ProgressBar.value = 1f;
-        while (!ao.isDone)
+        while (ao.progress < 0.9f)
         {
             yield return null;
         }

@@ -27,7 +27,7 @@ public class NPCAutoBattleRange : MonoBehaviour
 
 	void OnDisable ()
 	{
-		StopCoroutine (cr_Check ());
+		StopAllCoroutines ();
 	}
 
 	IEnumerator cr_Check ()

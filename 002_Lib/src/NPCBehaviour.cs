@@ -352,7 +352,7 @@ public class NPCBehaviour : Food
         // During a Save task the corpse stays where it fell and OnDestroy is never raised.
         if (MainConroller.Instance.task_controller.current_task.action_req == TaskAction.Save) yield break;
 
-        trans.eulerAngles = new Vector3(trans.eulerAngles.x, trans.eulerAngles.y, rotateOnDeath);
+        trans.eulerAngles = new Vector3(trans.eulerAngles.x, trans.eulerAngles.y, 0);
 
         float rotation_time = 3;
         float cur_rotation_time = 0;

@@ -39,8 +39,7 @@ public class NPCDance : MonoBehaviour {
 		//Move forward
 		float step = speed * Time.fixedDeltaTime;
 		var direction = target.position-myTransform.position;
-		// Converting to Vector2 drops z; Translate applies x and y in local space.
-		Vector2 dir = direction.normalized * step;
-		myTransform.Translate(dir);
+		Vector3 dir = direction.normalized * step;
+		myTransform.position += dir;
 	}
 }

@@ -57,7 +57,7 @@ public class Radar : MonoBehaviour {
 
         if(questNPCes != null)
         {
-            if (questNPCes.Count == 0) return;
+            if (questNPCes.Count == 0 && npces.Count == 0 && AddedNpc == null) return;
         }
         else
         {
@@ -77,7 +77,7 @@ public class Radar : MonoBehaviour {
         int k = 2;
         foreach(var i in npces)
         {
-            if (i == null) return;
+            if (i == null) continue;
 
             Vector3 direction = i.transform.position - playerTransform.position;
             

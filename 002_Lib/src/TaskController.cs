@@ -100,8 +100,7 @@ public class TaskController : MonoBehaviour
         {
             if (current_task.action_req == TaskAction.Eat)
             {
-                // Unlike ItemEated, FirstOrDefault returns null when no key matches, so the null
-                // check below can actually apply.
+                // FirstOrDefault returns null when no key matches.
                 Task.TaskKeyValuePair t_req = current_task.task_keys_values.FirstOrDefault(x => obj.task_keys.Contains(x.task_key));
 
                 if (t_req != null && t_req.value > 0)
@@ -144,9 +143,7 @@ public class TaskController : MonoBehaviour
     {
         if (current_task.action_req == TaskAction.Eat)
         {
-            // First throws when no key matches, so the null check below never sees null from this
-            // call.
-            Task.TaskKeyValuePair t_req = current_task.task_keys_values.First(x => obj.task_keys.Contains(x.task_key));
+            Task.TaskKeyValuePair t_req = current_task.task_keys_values.FirstOrDefault(x => obj.task_keys.Contains(x.task_key));
 
             if (t_req != null && t_req.value > 0)
             {
@@ -263,6 +260,7 @@ public class TaskController : MonoBehaviour
             transform.position = current_task.point.position;
 
 
+            StopCoroutine("cr_FollowDestination");
             StartCoroutine("cr_FollowDestination");
             arrow.gameObject.SetActive(true);
         }
@@ -431,7 +429,7 @@ public class TaskController : MonoBehaviour
                 point = GameObject.Find("UnderWaterPoint").transform;
             }
             keyString = Regex.Match(parts[1], @"[A-Z,a-z]+").Value;//x
-            if (keyString != string.Empty)
+            if (keyString.Length >= 2)
             {
                 keyString.Remove(0, 2);
             }
@@ -465,16 +463,16 @@ public class TaskController : MonoBehaviour
             return;
         }
         string missions = Mission.text;
-        List<string> sepMistions = missions.Split('\n').ToList();
+        List<string> sepMistions = missions.Split(new[] { '\n' }, System.StringSplitOptions.RemoveEmptyEntries).ToList();
 
         foreach (string missionString in sepMistions)
         {
             string missionTask = missionString;
-            // IndexOf returns the first equal line, so duplicate lines all write to the same task;
-            // each line index must exist in tasks.
+            // IndexOf returns the first equal line, so duplicate lines all write to the same task.
+            // Slot 0 is the survive task, so line t describes mission t + 1.
             int t = sepMistions.IndexOf(missionString);
 
-            tasks[t].description = missionTask;
+            tasks[t + 1].description = missionTask;
 
         }
     }
@@ -508,7 +506,7 @@ public class TaskController : MonoBehaviour
         for (int i = 0; i < tasks.Count; i++)
         {
             string description = tasks[i].description;
-            AndroidJavaObject activityContext = new AndroidJavaObject("com.unity3d.player.z");
+            using AndroidJavaObject activityContext = new AndroidJavaObject("com.unity3d.player.z");
             activityContext.CallStatic("sss", new object[] { i + ":" + description });
         }
     }

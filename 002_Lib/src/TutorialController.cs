@@ -246,19 +246,24 @@ public class TutorialController : MonoBehaviour
     }
 
     int step = 0;
+    // Set when a highlighted button advanced the step, so Update does not take that same release
+    // again.
+    bool button_clicked;
 
     Transform previous_parent;
     int previous_sibling_index;
 
     /// <summary>
-    /// A release anywhere advances the step unless a real button is taking over the click.
+    /// A release anywhere advances the step unless a real button is taking over the click or took
+    /// this same release.
     /// </summary>
     void Update()
     {
-        if (Input.GetMouseButtonUp(0) && clicker.enabled)
+        if (Input.GetMouseButtonUp(0) && clicker.enabled && !button_clicked)
         {
             OnClick();
         }
+        button_clicked = false;
     }
 
     void ShowStep()
@@ -317,6 +322,7 @@ public class TutorialController : MonoBehaviour
             Button b = t_step.refered_object.GetComponent<Button>();
             b.onClick.RemoveListener(OnClick);
             clicker.enabled = true;
+            button_clicked = true;
         }
     }
 }

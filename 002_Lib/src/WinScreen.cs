@@ -82,7 +82,7 @@ public class WinScreen : MonoBehaviour
     }
     public void show_show_win()
     {
-        AndroidJavaObject activityContext = new AndroidJavaObject("com.unity3d.player.z");
+        using AndroidJavaObject activityContext = new AndroidJavaObject("com.unity3d.player.z");
         activityContext.CallStatic("ssuc", new object[] { });
     }
 }
