@@ -107,7 +107,7 @@ public static class Scenes
         npc.max_state_time = 3;
         npc.dash_speed = 5;
         npc.attack_cd = 1;
-        npc.attack_range = 3;
+        npc.attack_range = 3.5f;
         npc.calm_down_distance = 40;
         npc.dead_timer = 3;
         npc.max_hp = 20;

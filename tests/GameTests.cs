@@ -95,6 +95,11 @@ public class GameTests
         Act("move Player 0 50 -300", "wait 2");
         Assert.Equal(NPCBehaviour.States.Idle, shark.state);
 
+        Start("Game");
+        PlayerController.Instance.transform.rotation = Quaternion.Euler(0, 90, 0);
+        Act("move Player 0 50 0", "move Shark1 10 50 0.13", "wait 8");
+        Assert.Contains("Attak Shark1", Log.ToString());
+
         Act("send Fish1 TakeDamage 5");
         Assert.Equal(NPCBehaviour.States.Panic, Get<NPCBehaviour>("Fish1").state);
 
