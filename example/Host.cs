@@ -16,12 +16,12 @@ public static class Host
 
     static string Up(string dir)
     {
-        return Directory.Exists(Path.Combine(dir, "002_Lib")) ? dir : Up(Path.GetDirectoryName(dir.TrimEnd('/')));
+        return File.Exists(Path.Combine(dir, "Game.csproj")) ? dir : Up(Path.GetDirectoryName(dir.TrimEnd('/')));
     }
 
     public static void Register()
     {
-        Application.streamingAssetsPath = Path.Combine(Root, "001_part", "StreamingAssets");
+        Application.streamingAssetsPath = Path.Combine(Root, "StreamingAssets");
         SceneManager.Register("Menu", Scenes.Menu);
         SceneManager.Register("Game", Scenes.Game);
     }

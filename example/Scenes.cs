@@ -253,7 +253,7 @@ public static class Scenes
         tasks.MPKVP = tasks.gameObject.AddComponent<MissionParseKeyValuePairs>();
         tasks.lvlFiled = UI("LevelField", canvas).gameObject.AddComponent<InputField>();
         tasks.FollowNPC = baby.gameObject;
-        tasks.Mission = new TextAsset(File.ReadAllText(Path.Combine(Host.Root, "002_Lib", "data", "Missions.txt")));
+        tasks.Mission = new TextAsset(File.ReadAllText(Path.Combine(Host.Root, "data", "Missions.txt")));
         tasks.ParseMissions();
         tasks.SetReward();
         main.task_controller = tasks;

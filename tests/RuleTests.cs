@@ -15,7 +15,7 @@ public class RuleTests
         Assert.Equal((350, 3, 50), (StaticData.GoldCurrent, StaticData.PlayerLevel, StaticData.Experience));
         StaticData.HigestLevel = StaticData.MaxLevel + 3;
         Assert.Equal(StaticData.MaxLevel, StaticData.HigestLevel);
-        Assert.Equal(StaticData.MaxLevel, File.ReadAllLines(Path.Combine(Host.Root, "002_Lib", "data", "Missions.txt")).Count(l => l != ""));
+        Assert.Equal(StaticData.MaxLevel, File.ReadAllLines(Path.Combine(Host.Root, "data", "Missions.txt")).Count(l => l != ""));
     }
 
     [Fact]
