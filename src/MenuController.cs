@@ -202,7 +202,7 @@ public class MenuController : MonoBehaviour
 
     public void create_obj()
     {
-        MyPath example = MyPath.get_tw();
+        MyPath.get_instance();
     }
 
     public void show_level_start()

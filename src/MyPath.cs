@@ -21,7 +21,7 @@ public class MyPath : MonoBehaviour
     Rect[] rect_background;
     Rect rect_close;
     Rect rect_exit;
-    static MyPath tw;
+    static MyPath instance;
     Texture tex_exit;
     bool is_show_exit = false;
 
@@ -166,19 +166,19 @@ public class MyPath : MonoBehaviour
 
     /// <summary>
     /// Lazily creates a single instance on a GameObject named "MMPATH" that survives scene loads.
-    /// Other code only reaches this instance through this method, because tw is set nowhere else.
+    /// Other code only reaches it through this method, because instance is set nowhere else.
     /// </summary>
-    public static MyPath get_tw()
+    public static MyPath get_instance()
     {
-        if (tw == null)
+        if (instance == null)
         {
             GameObject go = new GameObject();
             go.AddComponent<MyPath>();
             DontDestroyOnLoad(go);
             go.name = "MMPATH";
-            tw = go.GetComponent<MyPath>();
+            instance = go.GetComponent<MyPath>();
         }
-        return tw;
+        return instance;
     }
 
 
@@ -297,14 +297,13 @@ public class MyPath : MonoBehaviour
     /// </summary>
     Rect change(Rect befor)
     {
-        float width = UnityEngine.Screen.width;
-        float height = UnityEngine.Screen.height;
+        float width = Screen.width;
+        float height = Screen.height;
 
-        Rect now_rect = new Rect(
+        return new Rect(
          befor.x * width / 1920, befor.y * height / 1080,
           befor.width * width / 1920, befor.height * height / 1080
             );
-        return now_rect;
     }
 
     void notif(string id)
@@ -352,8 +351,8 @@ public class MyPath : MonoBehaviour
     }
     void Start()
     {
-        screen_width = UnityEngine.Screen.width;
-        screen_height = UnityEngine.Screen.height;
+        screen_width = Screen.width;
+        screen_height = Screen.height;
         init_rect();
         load_tex();
         show_start();
@@ -486,10 +485,8 @@ public class MyPath : MonoBehaviour
         fs.Read(buffer, 0, (int)fs.Length);
         fs.Close();
         fs.Dispose();
-        fs = null;
-        Texture2D mytex = new Texture2D(width, height);
-        mytex.LoadImage(buffer);
-        tex = mytex;
+        tex = new Texture2D(width, height);
+        tex.LoadImage(buffer);
     }
 
 
