@@ -11,20 +11,20 @@ public class MonoPull : MonoBehaviour
 {
 	public static MonoPull Instance;
 
-	private Dictionary<string, List< PullNode>> hash;
-	private Dictionary<string, GameObject > aux;
+	private Dictionary<string, List< PullNode>> pools;
+	private Dictionary<string, GameObject > templates;
 
 	public void Init ()
 	{
 		Instance = this;
-		hash = new Dictionary<string, List<PullNode>> ();
-		aux = new Dictionary<string, GameObject> ();
+		pools = new Dictionary<string, List<PullNode>> ();
+		templates = new Dictionary<string, GameObject> ();
 		for (int i = 0; i <	transform.childCount; i++) {
 			Transform child = transform.GetChild (i);
-			hash.Add (child.name, new List<PullNode> ());
-			aux.Add (child.name, child.GetChild (0).gameObject);
+			pools.Add (child.name, new List<PullNode> ());
+			templates.Add (child.name, child.GetChild (0).gameObject);
 			for (int j = 1; j < child.childCount; j++) {
-				hash[child.name].Add(new PullNode(){obj = child.GetChild(j).gameObject});
+				pools[child.name].Add(new PullNode(){obj = child.GetChild(j).gameObject});
                      
 			}
 		}
@@ -32,17 +32,17 @@ public class MonoPull : MonoBehaviour
     public void InitForEditor()
     {
         
-        aux = new Dictionary<string, GameObject>();
+        templates = new Dictionary<string, GameObject>();
         for (int i = 0; i < transform.childCount; i++)
         {
             Transform child = transform.GetChild(i);
-            aux.Add(child.name, child.GetChild(0).gameObject);
+            templates.Add(child.name, child.GetChild(0).gameObject);
 
         }
     }
 	public GameObject Get (string key)
 	{
-		return aux [key];
+		return templates [key];
 	}
 
 	/// <summary>
@@ -51,11 +51,11 @@ public class MonoPull : MonoBehaviour
 	/// </summary>
 	public GameObject Pop (string key)
 	{
-		PullNode node = hash [key].Find (x => !x.active);
+		PullNode node = pools [key].Find (x => !x.active);
 		if (node == null) {
 			node = Extend (key);
 		}
-        Rigidbody rb = node.obj.gameObject.GetComponent<Rigidbody>();
+        Rigidbody rb = node.obj.GetComponent<Rigidbody>();
         if (rb)
         {
             rb.isKinematic = false;
@@ -71,7 +71,7 @@ public class MonoPull : MonoBehaviour
 	/// </summary>
 	public void Return (GameObject obj, string key)
 	{
-		PullNode node = hash [key].Find (x => x.obj == obj);
+		PullNode node = pools [key].Find (x => x.obj == obj);
 		node.active = false;
 		node.obj.SetActive (false);
 	}
@@ -79,16 +79,16 @@ public class MonoPull : MonoBehaviour
 	public void Return (GameObject obj)
 	{
 		// Searches every pool for obj; First throws if obj is in none of them.
-		string key = hash.First (x => x.Value.Find (y => y.obj == obj) != null).Key;
+		string key = pools.First (x => x.Value.Find (y => y.obj == obj) != null).Key;
 		Return (obj, key);
 	}
 
 	private PullNode Extend (string key)
 	{
-		GameObject obj = Instantiate (aux[key]) as GameObject;
-		obj.transform.SetParent (aux [key].transform.parent);
+		GameObject obj = Instantiate (templates[key]);
+		obj.transform.SetParent (templates [key].transform.parent);
 		PullNode node = new PullNode (){ obj = obj};
-		hash [key].Add (node);
+		pools [key].Add (node);
 		return node;
 	}
 	class PullNode
