@@ -17,7 +17,6 @@ public class Radar : MonoBehaviour {
     private List<Transform> AddedNpc;
     private const float MAXR = 150.0f;
     private Color calpha;
-    float x,y,a;
     private Image[] botColor;
     void Start () {
         
@@ -38,8 +37,8 @@ public class Radar : MonoBehaviour {
     }
 
     void Update () {
-        a = playerTransform.transform.rotation.eulerAngles.y;
-        transform.rotation = Quaternion.Euler(0f,0f,a);
+        float yaw = playerTransform.rotation.eulerAngles.y;
+        transform.rotation = Quaternion.Euler(0f,0f,yaw);
         for(int i = 2; i < botColor.Length; i++)
         {
             // All blips are hidden every frame before being recoloured.
@@ -51,7 +50,7 @@ public class Radar : MonoBehaviour {
         {
             if (item != null && item.gameObject.activeSelf)
             {
-                pullAnimals.Add(item.gameObject.transform);
+                pullAnimals.Add(item.transform);
             }
         }
 
@@ -103,7 +102,6 @@ public class Radar : MonoBehaviour {
             {
                 botColor[k].color = calpha;
             }
-            a = playerTransform.transform.rotation.eulerAngles.y;
             // The world x/z offset becomes the blip's local x/y, unscaled.
             radarObjects[k].transform.localPosition = new Vector3(direction.x, direction.z, 0f);
             k++;
@@ -122,7 +120,6 @@ public class Radar : MonoBehaviour {
                 {
                     botColor[k].color = calpha;
                 }
-                a = playerTransform.transform.rotation.eulerAngles.y;
                 radarObjects[k].transform.localPosition = new Vector3(direction2.x, direction2.z, 0f);
                 k++;
             }
