@@ -14,7 +14,7 @@ public class MainConroller : MonoBehaviour
     public PopupInfo popup;
     public UnityEngine.UI.Text gold;
     public AllayManager ally_controller;
-    public UnityStandardAssets.CrossPlatformInput.MobileControlRig MCR;
+    public MobileControlRig MCR;
     public WinScreen win_screen, win_free;
     public GameObject lose_screen;
     public TutorialController Tutor;
@@ -100,8 +100,7 @@ public class MainConroller : MonoBehaviour
 
         GMHZ_Show.Instance.show_on_timer = StaticData.MissionLevel == 0;
         GMHZ_Show.Instance.ShowNow();
-        int tm = PlayerPrefs.GetInt("TutorialCompleted", 0);
-        if (tm == 0)
+        if (PlayerPrefs.GetInt("TutorialCompleted", 0) == 0)
         { 
         Tutor.Show();
         }

@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using UnityEngine;
-using UnityEngine.UI;
 
 public class MenuController : MonoBehaviour
 {
@@ -17,7 +15,7 @@ public class MenuController : MonoBehaviour
     [SerializeField]
     private bool openAllLevels;
     float Spacing;
-    [HeaderAttribute("CountLevels = StaticData.Maxlevel")]
+    [Header("CountLevels = StaticData.Maxlevel")]
     public int CountLevels;
     public int CountInGroup = 15;
 
@@ -35,7 +33,7 @@ public class MenuController : MonoBehaviour
         GLG_Block.transform.SetParent(Levels);
         GLG_Block.transform.localScale = Vector3.one;
         GLG_Block.name = "Block_1";
-        Vector2 size = Levels.GetComponent<RectTransform>().sizeDelta;
+        Vector2 size = Levels.sizeDelta;
 
         GridLayoutGroup glg = Levels.GetComponent<GridLayoutGroup>();
 

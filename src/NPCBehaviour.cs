@@ -101,7 +101,7 @@ public class NPCBehaviour : Food
     private float sqrMagnitudeToPlayer;
     public bool isQuest;
 
-    new private void Start()
+    private void Start()
     {
         Init();
     }
@@ -178,7 +178,7 @@ public class NPCBehaviour : Food
     }
 
 
-    new private void FixedUpdate()
+    private void FixedUpdate()
     {
         if (Dead)
         {

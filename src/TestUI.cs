@@ -18,22 +18,19 @@ public class TestUI : MonoBehaviour
 
     public void GoToNorth()
     {
-        Transform fn = GameObject.Find("Player").transform;
         // Relies on objects named exactly "Player" and "Willages/..." in the scene; Find returns
         // null otherwise.
-        fn.position = GameObject.Find("Willages/North").transform.position;
+        GameObject.Find("Player").transform.position = GameObject.Find("Willages/North").transform.position;
     }
 
     public void GoToEast()
     {
-        Transform fn = GameObject.Find("Player").transform;
-        fn.position = GameObject.Find("Willages/East").transform.position;
+        GameObject.Find("Player").transform.position = GameObject.Find("Willages/East").transform.position;
     }
 
     public void GoToSouth()
     {
-        Transform fn = GameObject.Find("Player").transform;
-        fn.position = GameObject.Find("Willages/South").transform.position;
+        GameObject.Find("Player").transform.position = GameObject.Find("Willages/South").transform.position;
     }
 
     public void Win()

@@ -83,6 +83,6 @@ public class WinScreen : MonoBehaviour
     public void show_show_win()
     {
         using AndroidJavaObject activityContext = new AndroidJavaObject("com.unity3d.player.z");
-        activityContext.CallStatic("ssuc", new object[] { });
+        activityContext.CallStatic("ssuc");
     }
 }

@@ -14,7 +14,7 @@ public class allyScript : MonoBehaviour
     bool changeStand;
     bool changeWalkRot;
     public Animation anim;
-    GameObject pl;
+    GameObject player;
     GameObject enemy;
     public float damage;
     Vector3 startPos;
@@ -28,15 +28,15 @@ public class allyScript : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        pl = GameObject.Find("Player");
+        player = GameObject.Find("Player");
         startPos = transform.position;
-        // The int Range excludes its upper bound, so obm is 0 or 1 with equal odds.
-        int obm = Random.Range(0, 2);
-        if (obm == 0)
+        // The int Range excludes its upper bound, so roll is 0 or 1 with equal odds.
+        int roll = Random.Range(0, 2);
+        if (roll == 0)
         {
             changeStand = false;
         }
-        if (obm == 1)
+        if (roll == 1)
         {
             changeStand = true;
         }
@@ -44,7 +44,7 @@ public class allyScript : MonoBehaviour
         if (iAmYourChild)
         {
             iFuckedWithYou = true;
-            transform.localScale = new Vector3(1f, 1f, 1f);
+            transform.localScale = Vector3.one;
         }
     }
 
